@@ -8,20 +8,8 @@ namespace PriveZa
     /// Process-wide holder for the settings in config.xml. The public fields keep their defaults
     /// (null, false, 0) until ReadXML succeeds.
     /// </summary>
-    class ConfigOper
+    partial class ConfigOper
     {
-        private DefaultProfile m_configInfo = null;
-
-        public string serverAddr;
-        public bool localDebug;
-        public bool jsErrorDisable;
-        public int icCardDevType;
-        public int ieVersion;
-        public string version;
-        
-        private string XmlFilePath;
-
-        private static ConfigOper _configOper;
         public static ConfigOper Instance()
         {
             if (_configOper == null)

@@ -9,21 +9,8 @@ namespace PriveZa
     /// Browser focus callbacks. When the page gives up focus, focus is sent to the address text
     /// box.
     /// </summary>
-    class FocusHandler : IFocusHandler
+    partial class FocusHandler : IFocusHandler
     {
-        private readonly ChromiumWebBrowser browser;
-        private readonly ToolStripTextBox urlTextBox;
-
-        public FocusHandler(ChromiumWebBrowser browser, ToolStripTextBox urlTextBox)
-        {
-            this.browser = browser;
-            this.urlTextBox = urlTextBox;
-        }
-
-        public void OnGotFocus()
-        {
-        }
-
         public bool OnSetFocus(CefSharp.CefFocusSource source)
         {
             //Called when the browser component is requesting focus. source indicates where the focus request is originating from.

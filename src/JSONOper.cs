@@ -3,7 +3,7 @@ namespace PriveZa
     using System;
     using Newtonsoft.Json;
 
-    class JSONOper
+    partial class JSONOper
     {
         private static JSONOper _jsonMan;
 
@@ -70,22 +70,18 @@ namespace PriveZa
         /// <returns></returns>
         public NtfResult Json2NtfResult(string jsonText)
         {
-            return null;
-        }
-        /// <summary> 
-        /// NtfResult转化为字符串
-        /// </summary> 
-        /// <param name="res"></param>
-        /// <returns></returns>
-        public string NtfResult2JsonString(NtfResult res)
-        {
-            string infoText = null;
-            // With default settings, null fields such as errorInfo are written as JSON null.
-            if (null != res)
-                infoText = JsonConvert.SerializeObject(res);
+            NtfResult res;
 
-            return infoText;
-        }
+            try
+            {
+                res = (NtfResult)JsonConvert.DeserializeObject(jsonText, typeof(NtfResult));
+            }
+            catch(Exception e)
+            {
+                return null;
+            }
 
+            return res;
+        }
     }
 }

@@ -61,6 +61,7 @@ namespace PriveZa
             this.panel2.Controls.Add(this.chromiumWebBrowser);
             chromiumWebBrowser.RequestHandler = this;
             chromiumWebBrowser.DownloadHandler = this;
+            chromiumWebBrowser.MenuHandler = new MenuHandler();
             chromiumWebBrowser.LoadError += OnLoadError;
             chromiumWebBrowser.ConsoleMessage += OnBrowserConsoleMessage;
             chromiumWebBrowser.FrameLoadEnd += chromiumWebBrowser_FrameLoadEnd;
@@ -70,6 +71,8 @@ namespace PriveZa
         public MainWnd()
         {
             InitializeComponent();
+            ConfigOper.Instance().LoadConfigInfo();
+            hostAddress = ConfigOper.Instance().serverAddr;
             initWebKitBrowser();
             chromiumWebBrowser.RegisterJsObject("bound", this);
         }
@@ -422,7 +425,7 @@ namespace PriveZa
             request = (HttpWebRequest)WebRequest.Create(baseUrl);
             CookieContainer cookies = new CookieContainer();
             if (JSESSIONID != null)
-                cookies.Add(new Uri(baseUrl), new Cookie("jsessionid", JSESSIONID));
+                cookies.Add(new Uri(baseUrl), new Cookie("JSESSIONID", JSESSIONID));
             request.CookieContainer = cookies;
             //接收目标的响应  
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -506,116 +509,6 @@ namespace PriveZa
         {
             //To disable the menu then return true
             return true;
-        }
-    }
-
-    class MHCardRWOper : CardRWOper
-    {
-        private int icdev;
-        private byte[] snr = new byte[5];
-
-        public override bool Init()
-        {
-            icdev = MWICDev.rf_init(0, 115200);
-            if (icdev < 0)
-            {
-                return false;
-            }
-            else
-            {
-                byte[] state = new byte[30];
-                int nRet = MWICDev.rf_get_status(icdev, state);
-                string name = Encoding.ASCII.GetString(state);
-                ShowMsg(name);
-                MWICDev.rf_beep(icdev, 25);
-                return true;
-            }
-        }
-
-        public override bool Connect()
-        {
-            return true;
-        }
-
-        public override bool LoadKey(int keyLoadNums)
-        {
-            // card key placeholder, set to the cards' sector key
-            byte[] nkey = new byte[8] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-            int mode = 0x00;
-            int nLRet = MWICDev.rf_load_key(icdev, mode, keyLoadNums, nkey);
-            if (nLRet != 0)
-                return false;
-            return true;
-        }
-
-        public override bool Auth(int blockNum, bool typeA, int keyStoreNums)
-        {
-            if (keyStoreNums == 1) keyStoreNums = 0;
-           
-            int nResult = MWICDev.rf_authentication(icdev, 0, blockNum);
-            if (nResult != 0)
-            {
-                ShowMsg("rf_authentication error!");
-                return false;
-            }
-            else
-            {
-                ShowMsg("rf_authentication right!");
-                return true;
-            }
-        }
-
-        public override bool BinUpData(int blockNums, int len, String tmpStr)
-        {
-            if (tmpStr == null) return false;
-            int sRet = 0;
-            byte[] data = new byte[16];
-            data = Encoding.UTF8.GetBytes(tmpStr);
-            sRet = MWICDev.rf_write(icdev, blockNums, data);
-            if (sRet != 0)
-                return false;
-            else
-            {
-                MWICDev.rf_beep(icdev, 5);
-            }
-
-            return true;
-        }
-
-        public override String BinReadData(int blockNums, int len)
-        {
-            int sRet = 0;
-            byte[] data = new byte[32];
-            String strc = "";
-            RecvLen = len + 2;
-            sRet = MWICDev.rf_read(icdev, blockNums, data);
-            if (sRet == 0)
-            {
-                MWICDev.rf_beep(icdev, 5);
-
-            }
-            int n = Array.IndexOf<byte>(data, 0);
-            String datas = Encoding.UTF8.GetString(data, 0, n);
-            return datas.Trim();
-        }
-
-        public override int CheckCard()
-        {
-            int sRet = MWICDev.rf_reset(icdev, 5);
-            if (sRet == 0)
-            {
-                sRet = MWICDev.rf_card(icdev, 0, snr);
-                if (sRet == 0)
-                {
-                    byte[] snr1 = new byte[8];
-                    MWICDev.hex_a(snr, snr1, 4);
-                    return 1;
-                }
-                else
-                    return 0;
-            }
-            else
-                return -1;
         }
     }
 }
