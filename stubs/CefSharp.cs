@@ -320,7 +320,7 @@ namespace CefSharp.WinForms
             }
             catch (Exception e)
             {
-                Console.WriteLine("script error: " + e.Message);
+                Console.WriteLine("script error: " + e);
             }
         }
 
