@@ -164,7 +164,7 @@ namespace CefSharp.WinForms
     public class ChromiumWebBrowser : Control, IWebBrowser
     {
         private readonly string address;
-        private readonly TextBox view = new TextBox();
+        private readonly PageView view = new PageView();
         private readonly Dictionary<string, object> jsObjects = new Dictionary<string, object>();
         // 脚本线程的任务队列: 载入网页, 执行脚本
         private readonly BlockingCollection<Action> tasks = new BlockingCollection<Action>();
@@ -187,11 +187,7 @@ namespace CefSharp.WinForms
             view.ReadOnly = true;
             view.BackColor = System.Drawing.Color.White;
             view.ScrollBars = ScrollBars.Vertical;
-            view.Dock = DockStyle.Fill;
-            view.ContextMenuStrip = new ContextMenuStrip();
-            view.ContextMenuStrip.Items.Add("复制", null, (s, e) => view.Copy());
-            // 菜单处理器返回 true 时不显示右键菜单
-            view.ContextMenuStrip.Opening += (s, e) => e.Cancel = MenuHandler != null && MenuHandler.OnBeforeContextMenu(this, null);
+            view.Browser = this;
             Controls.Add(view);
             Thread thread = new Thread(() => { foreach (Action task in tasks.GetConsumingEnumerable()) task(); });
             thread.IsBackground = true;
@@ -218,6 +214,12 @@ namespace CefSharp.WinForms
                 loading = true;
                 tasks.Add(Load);
             }
+        }
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            view.Bounds = ClientRectangle;
         }
 
         protected override void Dispose(bool disposing)
@@ -339,6 +341,20 @@ namespace CefSharp.WinForms
             catch (InvalidOperationException)
             {
                 // 控件已关闭
+            }
+        }
+
+        // 显示网页文字; 菜单处理器返回 true 时不显示右键菜单
+        private class PageView : TextBox
+        {
+            public ChromiumWebBrowser Browser;
+
+            protected override void WndProc(ref Message m)
+            {
+                const int WM_CONTEXTMENU = 0x7B;
+                if (m.Msg == WM_CONTEXTMENU && Browser.MenuHandler != null && Browser.MenuHandler.OnBeforeContextMenu(Browser, null))
+                    return;
+                base.WndProc(ref m);
             }
         }
 
