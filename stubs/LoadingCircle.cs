@@ -9,7 +9,7 @@ namespace CNPOPSOFT.Controls
 {
     public class LoadingCircle : Control
     {
-        public enum StylePresets { MacOSX, Firefox, IE7, Custom }
+        public enum StylePresets { MacOSX }
 
         private readonly Timer timer = new Timer();
         private int position;
