@@ -19,14 +19,13 @@ namespace PriveZa
             return UserCardMan.Instance();
         }
 
-        [Theory]
-        [InlineData(3)]
-        [InlineData(0)]
-        public void WrittenMemberReadsBack(int icCardDevType)
+        // 明华读卡器的读写由 MainWndTests 经网页测
+        [Fact]
+        public void AcsWrittenMemberReadsBack()
         {
             Environment.SetEnvironmentVariable("MIFARE_CARD", card);
             File.WriteAllBytes(card, new byte[1024]);
-            UserCardMan man = Reader(icCardDevType);
+            UserCardMan man = Reader(0);
             Assert.True(man.Init());
             Assert.True(man.CheckCard());
             man.userInfo = JSONOper.Instance().Json2UserInfo("{\"userName\":\"张三\",\"phoneNumber\":\"13800000001\",\"sex\":\"1\",\"cardNumber\":\"C001\",\"money\":3,\"address\":\"北京\",\"birthday\":\"1990-01-01\",\"userID\":\"U1\"}");
