@@ -80,9 +80,10 @@ namespace PriveZa
             if (tmpStr == null) return false;
 
             byte[] buffSnr=new byte[16];
-            // This replaces the 16-byte buffer, so the length written is the UTF-8 byte count of
-            // tmpStr and len is ignored.
-            buffSnr = System.Text.Encoding.UTF8.GetBytes(tmpStr);
+            // The reader always writes the whole 16-byte block: the UTF-8 text is padded with zeros,
+            // or cut at 16 bytes.
+            byte[] text = System.Text.Encoding.UTF8.GetBytes(tmpStr);
+            Array.Copy(text, buffSnr, Math.Min(text.Length, buffSnr.Length));
 
             int st;
             st = MWICDev.rf_write(icdev, blockNums, buffSnr);

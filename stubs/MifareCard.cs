@@ -33,12 +33,11 @@ namespace PriveZa
             return data;
         }
 
-        // 写入前 16 字节, 不足的补 0
+        // 写一块: 和真的读卡器一样取 data 的前 16 字节。真的读卡器会读过短数组后面的内存, 这里抛出异常
         public static void WriteBlock(int block, byte[] data)
         {
             byte[] image = Image();
-            Array.Clear(image, block * 16, 16);
-            Array.Copy(data, 0, image, block * 16, Math.Min(data.Length, 16));
+            Array.Copy(data, 0, image, block * 16, 16);
             File.WriteAllBytes(Environment.GetEnvironmentVariable("MIFARE_CARD"), image);
         }
 
