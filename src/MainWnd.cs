@@ -305,7 +305,7 @@ namespace PriveZa
         #endregion
 
         #region ICookieVisitor Members
-        public bool Visit(Cookie cookie, int count, int total, ref bool deleteCookie)
+        public bool Visit(CefSharp.Cookie cookie, int count, int total, ref bool deleteCookie)
         {
             deleteCookie = false;
             if (cookie.Name.Equals("JSESSIONID"))
@@ -425,7 +425,7 @@ namespace PriveZa
             request = (HttpWebRequest)WebRequest.Create(baseUrl);
             CookieContainer cookies = new CookieContainer();
             if (JSESSIONID != null)
-                cookies.Add(new Uri(baseUrl), new Cookie("JSESSIONID", JSESSIONID));
+                cookies.Add(new Uri(baseUrl), new System.Net.Cookie("JSESSIONID", JSESSIONID));
             request.CookieContainer = cookies;
             //接收目标的响应  
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();

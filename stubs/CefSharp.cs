@@ -55,6 +55,12 @@ namespace CefSharp
         bool OnDownloadUpdated(DownloadItem downloadItem);
     }
 
+    public class Cookie
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+
     public interface ICookieVisitor
     {
         bool Visit(Cookie cookie, int count, int total, ref bool deleteCookie);
@@ -103,7 +109,7 @@ namespace CefSharp
     public static class Cef
     {
         // 所有浏览器共用的 cookie 罐
-        private static readonly List<Cookie> cookies = new List<Cookie>();
+        private static readonly List<System.Net.Cookie> cookies = new List<System.Net.Cookie>();
 
         public static bool Initialize()
         {
@@ -112,12 +118,12 @@ namespace CefSharp
 
         public static bool VisitAllCookies(ICookieVisitor visitor)
         {
-            Cookie[] all;
+            System.Net.Cookie[] all;
             lock (cookies) all = cookies.ToArray();
             for (int i = 0; i < all.Length; i++)
             {
                 bool deleteCookie = false;
-                bool more = visitor.Visit(all[i], i, all.Length, ref deleteCookie);
+                bool more = visitor.Visit(new Cookie { Name = all[i].Name, Value = all[i].Value }, i, all.Length, ref deleteCookie);
                 if (deleteCookie)
                     lock (cookies) cookies.Remove(all[i]);
                 if (!more)
@@ -132,7 +138,7 @@ namespace CefSharp
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.CookieContainer = new CookieContainer();
             lock (cookies)
-                foreach (Cookie cookie in cookies)
+                foreach (System.Net.Cookie cookie in cookies)
                     request.CookieContainer.Add(cookie);
             HttpWebResponse response;
             try
@@ -147,7 +153,7 @@ namespace CefSharp
             {
                 status = (int)response.StatusCode;
                 lock (cookies)
-                    foreach (Cookie cookie in response.Cookies)
+                    foreach (System.Net.Cookie cookie in response.Cookies)
                     {
                         cookies.RemoveAll(c => c.Name == cookie.Name && c.Domain == cookie.Domain && c.Path == cookie.Path);
                         cookies.Add(cookie);
