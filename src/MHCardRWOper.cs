@@ -58,10 +58,10 @@ namespace PriveZa
         // 4 认证密码
         public override bool Auth(int blockNum/*认证密码区块*/, bool typeA/*使用密码类型：true密码A，false密码B*/, int keyStoreNums/*使用的密码存储区块*/)
         {
-            // The key store index is remapped here, but rf_authentication always receives 0, so
-            // keyStoreNums and typeA do not affect which key is used.
+            // The key store index 1 is remapped to 0; the mode passed on is the key set (0-2) for
+            // key A and the key set plus 4 for key B.
             if (keyStoreNums == 1) keyStoreNums = 0;
-            int st = MWICDev.rf_authentication(icdev, 0, blockNum);
+            int st = MWICDev.rf_authentication(icdev, (typeA ? 0 : 4) + keyStoreNums, blockNum);
             if (st != 0)
             {
                 ShowMsg("rf_authentication error!");
