@@ -460,6 +460,7 @@ namespace PriveZa
             }
             catch (Exception e)
             {
+                Console.WriteLine(e.Message);
             }
         }
 
