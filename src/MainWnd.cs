@@ -240,7 +240,7 @@ namespace PriveZa
                 {
                     for (short i = 0; i < BriSDKLib.QNV_DevInfo(-1, 7); i++)
                     {
-                        BriSDKLib.QNV_Event(i, 30, (int)this.Handle, "", new StringBuilder(""), 0);
+                        BriSDKLib.QNV_Event(i, BriSDKLib.QNV_EVENT_REGWND, (int)this.Handle, "", new StringBuilder(""), 0);
                     }
                     ShowPhoneForm();
                     isOpened = true;
@@ -372,16 +372,16 @@ namespace PriveZa
             int mm = m.Msg;
             switch (mm)
             {
-                case 3024:
+                case BriSDKLib.BRI_EVENT_MESSAGE:
                     BriSDKLib.TBriEvent_Data stBriSDKEvent = (BriSDKLib.TBriEvent_Data)System.Runtime.InteropServices.Marshal.PtrToStructure(m.LParam, typeof(BriSDKLib.TBriEvent_Data));
                     string sTemp = "";
                     mm = stBriSDKEvent.lEventType;
                     switch (mm)
                     {
-                        case 3:
+                        case BriSDKLib.BriEvent_CallIn:
                             ShowPhoneForm();
                             break;
-                        case 4:
+                        case BriSDKLib.BriEvent_GetCallID:
                             break;
                         default:
                             break;

@@ -24,7 +24,7 @@ namespace PriveZa
             // 和主窗口一样, 给每个通道登记本窗口接收来电事件
             for (short i = 0; i < BriSDKLib.QNV_DevInfo(-1, 7); i++)
             {
-                BriSDKLib.QNV_Event(i, 30, (int)this.Handle, "", new StringBuilder(""), 0);
+                BriSDKLib.QNV_Event(i, BriSDKLib.QNV_EVENT_REGWND, (int)this.Handle, "", new StringBuilder(""), 0);
             }
         }
 
@@ -51,10 +51,10 @@ namespace PriveZa
 
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == 3024)
+            if (m.Msg == BriSDKLib.BRI_EVENT_MESSAGE)
             {
                 BriSDKLib.TBriEvent_Data stBriSDKEvent = (BriSDKLib.TBriEvent_Data)Marshal.PtrToStructure(m.LParam, typeof(BriSDKLib.TBriEvent_Data));
-                if (stBriSDKEvent.lEventType == 4)   //来电号码
+                if (stBriSDKEvent.lEventType == BriSDKLib.BriEvent_GetCallID)   //来电号码
                 {
                     UserInfoEx caller = new UserInfoEx();
                     caller.Mphone = stBriSDKEvent.szData;

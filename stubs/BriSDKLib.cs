@@ -14,7 +14,7 @@ namespace PriveZa
     public static class BriSDKLib
     {
         public const int BRI_EVENT_MESSAGE = 0x0400 + 2000;     // 3024
-        public const int BriEvent_PhoneHook = 3;                 // 振铃
+        public const int BriEvent_CallIn = 3;                    // 来电振铃
         public const int BriEvent_GetCallID = 4;                 // 来电号码
         public const int QNV_EVENT_REGWND = 30;
 
@@ -87,7 +87,7 @@ namespace PriveZa
                     string number = lines[delivered].Trim();
                     if (number.Length == 0)
                         continue;
-                    Send(BriEvent_PhoneHook, "");
+                    Send(BriEvent_CallIn, "");
                     Send(BriEvent_GetCallID, number);
                 }
             }
