@@ -27,8 +27,6 @@ namespace PriveZa
             loadingCircle1.BackColor = Color.Transparent;
             // The designer leaves the spinner inactive, so it only starts turning here.
             loadingCircle1.Active = true;
-            int width = SystemInformation.PrimaryMonitorSize.Width;
-            int height = SystemInformation.PrimaryMonitorSize.Height;
         }
 
         private void Form1_Load(object sender, EventArgs e)

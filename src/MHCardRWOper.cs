@@ -27,7 +27,7 @@ namespace PriveZa
                 // The status text is decoded from all 30 bytes, so any unused trailing bytes are
                 // shown along with it.
                 byte[] buff = new byte[30];
-                int st = MWICDev.rf_get_status(icdev, buff);
+                MWICDev.rf_get_status(icdev, buff);
                 string _str = System.Text.Encoding.ASCII.GetString(buff);
                 ShowMsg(_str);
                 MWICDev.rf_beep(icdev, 25);

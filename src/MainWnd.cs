@@ -321,7 +321,6 @@ namespace PriveZa
         {
             loadingForm = new Loading();
             int winWidth = SystemInformation.PrimaryMonitorSize.Width;
-            int winHeight = SystemInformation.PrimaryMonitorSize.Height;
             this.Size = new System.Drawing.Size(winWidth, Screen.PrimaryScreen.WorkingArea.Height - SystemInformation.CaptionHeight);
             loadingForm.TopMost = true;
             loadingForm.ShowDialog();
@@ -369,14 +368,11 @@ namespace PriveZa
 
         protected override void DefWndProc(ref System.Windows.Forms.Message m)
         {
-            int mm = m.Msg;
-            switch (mm)
+            switch (m.Msg)
             {
                 case BriSDKLib.BRI_EVENT_MESSAGE:
                     BriSDKLib.TBriEvent_Data stBriSDKEvent = (BriSDKLib.TBriEvent_Data)System.Runtime.InteropServices.Marshal.PtrToStructure(m.LParam, typeof(BriSDKLib.TBriEvent_Data));
-                    string sTemp = "";
-                    mm = stBriSDKEvent.lEventType;
-                    switch (mm)
+                    switch (stBriSDKEvent.lEventType)
                     {
                         case BriSDKLib.BriEvent_CallIn:
                             ShowPhoneForm();
@@ -484,8 +480,6 @@ namespace PriveZa
             }
             if (!isLiving)
             {
-                int X = Screen.PrimaryScreen.WorkingArea.Size.Width - 320;
-                int Y = Screen.PrimaryScreen.WorkingArea.Size.Height - 250;
                 phoneForm = null;
                 phoneForm = new PhoneForm();
                 phoneForm.getTextHandler = new PhoneForm.GetTextHandler(getMessage);
