@@ -46,9 +46,9 @@ namespace PriveZa
         public override bool LoadKey(int keyLoadNums)/*加载密码密码存储块索引号*/
         {
             // Six 0xFF key bytes followed by two padding bytes.
-            byte[] bb = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00, 0x00};
+            byte[] key = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00, 0x00};
             int offset = 0;
-            int st = MWICDev.rf_load_key(icdev, offset, keyLoadNums, bb);
+            int st = MWICDev.rf_load_key(icdev, offset, keyLoadNums, key);
             if (st != 0) return false;
 
             return true;
@@ -127,9 +127,9 @@ namespace PriveZa
                 st = MWICDev.rf_card(icdev, 0, snr);
                 if (st == 0)
                 {
-                    byte[] mm = new byte[8];
-                   // The converted text in mm is never used.
-                   MWICDev.hex_a(snr, mm, 4); //将16进制的数据转换为ASCII
+                    byte[] snrHex = new byte[8];
+                   // The converted text in snrHex is never used.
+                   MWICDev.hex_a(snr, snrHex, 4); //将16进制的数据转换为ASCII
                    return 1; /*検卡成功*/
                 }
                 else

@@ -415,7 +415,7 @@ namespace PriveZa
         private void findCustomInfoByPhone(String phone)
         {
             string baseUrl = hostAddress + "/shopuser/findByPhone.do?phone=" + phone;
-            String Reslut;
+            String result;
             HttpWebRequest request = null;
             //创建请求对象  
             request = (HttpWebRequest)WebRequest.Create(baseUrl);
@@ -431,11 +431,11 @@ namespace PriveZa
             using (StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8))
             {
                 //把读取器读到的流全部传给结果字符串  
-                Reslut = sr.ReadToEnd();
+                result = sr.ReadToEnd();
             }
             try
             {
-                UserInfoEx userInfo = (UserInfoEx)JsonConvert.DeserializeObject(Reslut, typeof(UserInfoEx));
+                UserInfoEx userInfo = (UserInfoEx)JsonConvert.DeserializeObject(result, typeof(UserInfoEx));
                 Console.WriteLine(userInfo);
                 if (isNewRecord)
                 {

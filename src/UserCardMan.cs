@@ -94,15 +94,15 @@ namespace PriveZa
             userInfo.userName = _cardRwOper.BinReadData(sector * 4 + 0, 16);
             userInfo.phoneNumber = _cardRwOper.BinReadData(sector * 4 + 1, 16);
             // The read results are not checked, so this always returns true.
-            String a = _cardRwOper.BinReadData(sector * 4 + 2, 16);
-            userInfo.sex = a;
+            String blockText = _cardRwOper.BinReadData(sector * 4 + 2, 16);
+            userInfo.sex = blockText;
             
             sector++;
             UserCardMan._cardMan._cardRwOper.LoadKey(sector);
             UserCardMan._cardMan._cardRwOper.Auth(sector, true, 1);
             userInfo.cardNumber = _cardRwOper.BinReadData(sector*4+0,16);
             // The second block of sector 3 is read here but its value is not stored in userInfo.
-            a = _cardRwOper.BinReadData(sector*4+1,16);
+            blockText = _cardRwOper.BinReadData(sector*4+1,16);
             //是否存在地址字段  idCard[3]
             userInfo.address = _cardRwOper.BinReadData(sector*4+2,16);
             
